@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class OverlappingObject : MonoBehaviour {
+
+	public abstract bool PlayerOverLapsWithThis();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace TapBounce{
+	public class SizeEmitterAmountChanger : MonoBehaviour {
+	}
+}
