@@ -45,14 +45,4 @@ namespace TapBounce
             }
         }
     }
-
-    /// <summary>
-    /// Holds a length in seconds and the easing curve played over it.
-    /// </summary>
-    [System.Serializable]
-    public class Vector2ChangeCurve
-    {
-        public AnimationCurve easing;
-        public float Lenght;
-    }
 }

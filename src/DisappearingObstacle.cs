@@ -5,7 +5,6 @@
  * to the scale recorded in Start.
  */
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 
 namespace TapBounce
 {

@@ -197,6 +197,7 @@ namespace TapBounce
         public void MoveToPosition(Vector2 position)
         {
             position.y = Mathf.Clamp(position.y, worldBottomRightLimit.y, worldTopLeftLimit.y);
+            _thisTransform.position = (Vector3)position + CameraOffSet;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UsefullCoroutineStatics;
 using UnityEngine.SceneManagement;
 
 namespace TapBounce{

@@ -6,7 +6,6 @@
  */
 using FMOD.Studio;
 using FMODUnity;
-using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.Events;
 

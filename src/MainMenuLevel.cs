@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UsefullCoroutineStatics;
 
 
 
@@ -23,6 +22,10 @@ public class MainMenuLevel : JumpingLevel {
 			sceneChangingSystem =  FindObjectOfType<UILevelChangeSystem>();
 			_camera = FindObjectOfType<JumpGameCamera>();
 			_camera.Initialize(transform);
+			foreach(MainMenuBackgroundEasing background in FindObjectsOfType<MainMenuBackgroundEasing>())
+			{
+				background.gameObject.SetActive(background.Initialize());
+			}
 			levelParticleSystemPool = new ParticleSystemPool();
 			sceneChangingSystem.SceneStartSequence(StartGamePlay);
 			BackGroundMusic.SwitchToMusic(LevelBackgroundMusic);

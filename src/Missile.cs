@@ -4,8 +4,6 @@
  * the missile, which makes it selectable by FetchMissile again.
  */
 using System;
-using NaughtyAttributes;
-using QHierarchy;
 using UnityEngine;
 
 namespace TapBounce

@@ -1,6 +1,6 @@
 /*
- * Provides extension helpers: one sets a component's enabled flag, the other recolours a UI
- * button.
+ * Provides extension helpers: one sets a component's enabled flag, one recolours a UI
+ * button, one turns a partly typed character array into text.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,6 +27,14 @@ namespace TapBounce
             // Disabled buttons look the same as normal ones.
             colorBlock.disabledColor = baseColor;
             button.colors = colorBlock;
+        }
+
+        /// <summary>
+        /// The characters typed so far: the array's unused slots hold '\0' and are left out.
+        /// </summary>
+        public static string ArrayToString(this char[] characters)
+        {
+            return new string(characters).Replace("\0", string.Empty);
         }
     }
 }

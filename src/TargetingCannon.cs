@@ -4,10 +4,7 @@
  * maxRotation use the same space. Update is public so another component can drive it when
  * UpdateSelf is false and Unity doesn't call it.
  */
-using DG.Tweening;
-using NaughtyAttributes;
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 
 namespace TapBounce
 {

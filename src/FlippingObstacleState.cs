@@ -1,0 +1,3 @@
+namespace TapBounce{
+public enum FlippingObstacleState { CoolDown, ActiveTime, WarningTime }
+}

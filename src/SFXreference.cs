@@ -1,0 +1,3 @@
+namespace TapBounce{
+public enum SFXreference { NormalWallBounce }
+}
