@@ -170,14 +170,14 @@ namespace Example
             }
             Box("Floor", new Vector3(0, -1.5f, 0), new Vector2(6, 1)).gameObject.AddComponent<BouncableWall>().baseBounceStrength = new Vector2(4, 2);
             Box("Spike", new Vector3(1.8f, 2.5f, 0), new Vector2(0.6f, 0.6f), true).gameObject.AddComponent<StaticKillingObstacle>();
-            BuildGoal(new Vector3(-1.5f, 5.5f, 0));
+            BuildGoal<Goal>(new Vector3(-1.5f, 5.5f, 0));
             Obj("Background", new Vector3(0, 5, 1)).AddComponent<SpriteRenderer>().gameObject.AddComponent<SpriteColorSetter>().color = ColorSchemeEntry.Background;
             return level;
         }
 
-        public static Goal BuildGoal(Vector3 position)
+        public static T BuildGoal<T>(Vector3 position) where T : Goal
         {
-            var goal = Box("Goal", position, new Vector2(1, 1), true).gameObject.AddComponent<Goal>();
+            var goal = Box("Goal", position, new Vector2(1, 1), true).gameObject.AddComponent<T>();
             goal.GoalReachedParticles = goal.gameObject.AddComponent<ParticleSystem>();
             goal.graphicsTransform = Obj("GoalGraphics", position, goal.transform).transform;
             goal.playerDisappearCurve = Curve(0.3f);

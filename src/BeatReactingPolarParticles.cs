@@ -44,6 +44,13 @@ namespace TapBounce
                 return;
             }
 
+            // The beat length is measured between the last two beats.
+            if (BackGroundMusic.LastBeatT != lastT)
+            {
+                beatLenght = BackGroundMusic.LastBeatT - lastT;
+                lastT = BackGroundMusic.LastBeatT;
+                animationLenght = beatLenght * beatLenghtMultiplier;
+            }
             // Time since the last beat, as a fraction of the pulse length.
             currentRatio = (Time.time - BackGroundMusic.LastBeatT) / currentAnimationLenght;
 

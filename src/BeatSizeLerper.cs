@@ -34,6 +34,13 @@ namespace TapBounce
         // Update is called once per frame
         void Update()
         {
+            // The beat length is measured between the last two beats.
+            if (BackGroundMusic.LastBeatT != lastT)
+            {
+                beatLenght = BackGroundMusic.LastBeatT - lastT;
+                lastT = BackGroundMusic.LastBeatT;
+                animationLenght = beatLenght * beatLenghtMultiplier;
+            }
             currentRatio = (Time.time - BackGroundMusic.LastBeatT) / animationLenght;
 
             if (currentRatio > 1f)

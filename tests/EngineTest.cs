@@ -21,6 +21,7 @@ namespace GameTests
             JumpingLevel.startLevel = 0;
             JumpingLevel._currentLevel = null;
             UnityEngine.Random.InitState(1);
+            BackGroundMusic.SwitchToMusic("");
         }
 
         public virtual void Dispose()

@@ -30,7 +30,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object
         {
             foreach (Component c in EngineLoop.LiveComponents())
-                if (c is T t && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) return t;
+                if (c is T t && c.gameObject.activeInHierarchy) return t;
             return null;
         }
 
@@ -38,7 +38,7 @@ namespace UnityEngine
         {
             var found = new List<T>();
             foreach (Component c in EngineLoop.LiveComponents())
-                if (c is T t && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) found.Add(t);
+                if (c is T t && c.gameObject.activeInHierarchy) found.Add(t);
             return found.ToArray();
         }
 
