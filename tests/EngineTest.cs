@@ -73,6 +73,9 @@ namespace GameTests
             return level;
         }
 
+        /// <summary>Fails with the scripts' exceptions, if any were thrown during frames.</summary>
+        protected static void NoErrors() { Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors)); }
+
         protected static void Run(int frames) { EngineLoop.RunFrames(frames); }
         protected static void Seconds(float seconds) { EngineLoop.RunSeconds(seconds); }
         protected static GameObject Obj(string name, Vector3 position = default, Transform parent = null) { return GameScenes.Obj(name, position, parent); }
