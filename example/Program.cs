@@ -12,7 +12,7 @@ namespace Example
 {
     public static class Program
     {
-        static int frame, lastScene = -1, oneShotsSeen, instancesSeen, clearedSeen;
+        static int frame, lastScene = -1, oneShotsSeen, instancesSeen, clearedSeen, deaths, bounces, goals;
 
         public static int Main(string[] args)
         {
@@ -33,8 +33,8 @@ namespace Example
             Tap(true); Run(12);
             Tap(false); Run(240);
             Say("saved progress: cleared " + string.Join(",", Saving.LoadData().clearedLevels) + ", last room " + Saving.LoadData().lastRoomIndex);
-            bool done = SceneManager.GetActiveScene().buildIndex == GameScenes.SecondLevel && EngineLoop.Errors.Count == 0;
-            Say(done ? "done" : "FAILED: level " + GameScenes.SecondLevel + " was not reached cleanly");
+            bool done = SceneManager.GetActiveScene().buildIndex == GameScenes.SecondLevel && deaths == 1 && bounces > 0 && goals == 1 && EngineLoop.Errors.Count == 0;
+            Say(done ? "done" : "FAILED: expected one death, a bounce and one goal on the way to level " + GameScenes.SecondLevel + ", without script errors");
             return done ? 0 : 1;
         }
 
@@ -67,8 +67,8 @@ namespace Example
                 if (JumpingLevel._currentLevel != null && JumpingLevel._currentLevel.player != null)
                 {
                     JumpingPlayer player = JumpingLevel._currentLevel.player;
-                    JumpingLevel.PlayerDeath += () => Say("player died at " + player.transform.position);
-                    JumpingLevel.PlayerReachedGoalEvent += () => Say("goal reached");
+                    JumpingLevel.PlayerDeath += () => { deaths++; Say("player died at " + player.transform.position); };
+                    JumpingLevel.PlayerReachedGoalEvent += () => { goals++; Say("goal reached"); };
                     PlayerSpawner.PlayerLaunchedEvent += () => Say("player launched from the spawner");
                     Say("colours: background " + JumpingLevel._currentLevel.levelColorScheme.backGround);
                 }
@@ -76,6 +76,7 @@ namespace Example
             for (; oneShotsSeen < RuntimeManager.OneShots.Count; oneShotsSeen++)
             {
                 string sound = RuntimeManager.OneShots[oneShotsSeen];
+                if (sound == GameScenes.WallBounceSFX) bounces++;
                 Say(sound == GameScenes.WallBounceSFX ? "bounce off a wall at " + JumpingLevel._currentLevel.player.transform.position : "sound " + sound);
             }
             for (; instancesSeen < RuntimeManager.Instances.Count; instancesSeen++)
