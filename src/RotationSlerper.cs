@@ -13,6 +13,11 @@ namespace TapBounce {
 
 		float time;
 
+		void Start () {
+			startRotation = transform.rotation;
+			endQuaternion = Quaternion.Euler(startRotation.eulerAngles + rotationAmount);
+		}
+
 		protected void Update () {
 			time += Time.deltaTime;
 

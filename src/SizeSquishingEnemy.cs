@@ -15,6 +15,12 @@ namespace TapBounce
         [Range(0, 2)]
         public float startPointInCurve;
         private float t;
+        private void Start()
+        {
+            startSize = transform.localScale;
+            targetSize = Vector3.Scale(startSize, TargetSizeMultiplier);
+            t = startPointInCurve * changeCurve.Lenght;
+        }
         private void Update()
         {
             t += JumpingLevel.GamePlayDeltaTime;

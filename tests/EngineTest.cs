@@ -22,6 +22,7 @@ namespace GameTests
             JumpingLevel._currentLevel = null;
             UnityEngine.Random.InitState(1);
             BackGroundMusic.SwitchToMusic("");
+            BackGroundMusic.LastBeatT = 0;
         }
 
         public virtual void Dispose()
