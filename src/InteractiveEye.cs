@@ -104,6 +104,7 @@ public class InteractiveEye : MonoBehaviour //eye interactivity script
             t += Time.deltaTime;
             yield return null;
         }
+        blinkCoroutine = null;
         if (callback != null)
         {
             callback();
