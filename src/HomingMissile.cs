@@ -72,7 +72,9 @@ namespace TapBounce
 
             // Speed grows linearly, e.g. speed 5 and accelerationPerSecond 2 give 8 units per
             // second after 1.5 s.
+            previousPosition = _thisTransform.position;
             _thisTransform.position += transform.up * (speed + currentAcceleration) * Time.deltaTime;
+            targetPosition = _thisTransform.position;
 
             trailParticle.transform.position = _thisTransform.position;
 

@@ -24,8 +24,8 @@ namespace TapBounce
 
         protected float deathTime;
 
-        Vector3 previousPosition;
-        Vector3 targetPosition;
+        protected Vector3 previousPosition;
+        protected Vector3 targetPosition;
 
         RaycastHit2D tunnelingQueryResult;
 

@@ -26,7 +26,7 @@ namespace TapBounce {
     		//check in case already activated
 
     		if (target.position.y < (activationRange + transform.position.y)) {
-    			if (target.position.y > (activationRange + transform.position.y)) {
+    			if (target.position.y > (-activationRange + transform.position.y)) {
     				isActive = true;
     			} else {
     				isActive = false;

@@ -178,11 +178,11 @@ namespace UnityEngine
             if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine);
         }
 
-        /// <summary>Sends a message to every enabled script of an object (OnTriggerEnter2D, OnBecameVisible...).</summary>
-        internal static void SendToObject(GameObject g, string message, object argument = null)
+        /// <summary>Sends a message to the scripts of an object: the enabled ones, or also the disabled ones (trigger and animation events).</summary>
+        internal static void SendToObject(GameObject g, string message, object argument = null, bool alsoDisabled = false)
         {
             foreach (Component c in g.components.ToArray())
-                if (c is Behaviour b && b.awoken && Runs(b)) Send(b, message, argument);
+                if (c is Behaviour b && b.awoken && (alsoDisabled ? !b.destroyed : Runs(b))) Send(b, message, argument);
         }
 
         static void Guard(Action action)

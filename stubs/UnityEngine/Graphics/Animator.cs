@@ -82,7 +82,7 @@ namespace UnityEngine
             due.Sort((a, b) => a.time.CompareTo(b.time));
             foreach (AnimationEvent e in due)
             {
-                EngineLoop.SendToObject(gameObject, e.functionName);
+                EngineLoop.SendToObject(gameObject, e.functionName, null, true);
                 if (plays != play || destroyed) return;
             }
             if (clipTime >= playing.length) clip = null;

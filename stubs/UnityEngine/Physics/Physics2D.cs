@@ -139,8 +139,8 @@ namespace UnityEngine
             touching = now;
             foreach (var (a, b) in entered)
             {
-                EngineLoop.SendToObject(a.gameObject, "OnTriggerEnter2D", b);
-                EngineLoop.SendToObject(b.gameObject, "OnTriggerEnter2D", a);
+                EngineLoop.SendToObject(a.gameObject, "OnTriggerEnter2D", b, true);
+                EngineLoop.SendToObject(b.gameObject, "OnTriggerEnter2D", a, true);
             }
         }
     }
