@@ -41,7 +41,6 @@ namespace FMOD.Studio
         public RESULT setPitch(float pitch) { return Do(x => x.Pitch = pitch); }
         public RESULT setVolume(float volume) { return Do(x => x.Volume = volume); }
         public RESULT setPaused(bool paused) { return Do(x => x.Paused = paused); }
-        public RESULT getPitch(out float pitch) { pitch = isValid() ? r.Pitch : 0f; return Do(x => { }); }
         public RESULT getVolume(out float volume) { volume = isValid() ? r.Volume : 0f; return Do(x => { }); }
         public RESULT getPaused(out bool paused) { paused = isValid() && r.Paused; return Do(x => { }); }
         public RESULT setCallback(EVENT_CALLBACK callback, EVENT_CALLBACK_TYPE callbackmask = EVENT_CALLBACK_TYPE.ALL)
@@ -67,7 +66,6 @@ namespace FMOD.Studio
         public RESULT setVolume(float volume) { if (r == null) return RESULT.ERR_INVALID_HANDLE; r.Volume = volume; return RESULT.OK; }
         public RESULT getVolume(out float volume) { volume = r?.Volume ?? 0f; return r == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
         public RESULT setMute(bool mute) { if (r == null) return RESULT.ERR_INVALID_HANDLE; r.Muted = mute; return RESULT.OK; }
-        public RESULT getMute(out bool mute) { mute = r != null && r.Muted; return r == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
         public RESULT setPaused(bool paused) { if (r == null) return RESULT.ERR_INVALID_HANDLE; r.Paused = paused; return RESULT.OK; }
         public RESULT getPaused(out bool paused) { paused = r != null && r.Paused; return r == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
     }

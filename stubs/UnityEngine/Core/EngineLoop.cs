@@ -269,7 +269,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale = 1f;
-        public static int frameCount { get { return EngineLoop.frame; } }
 
         internal static void Advance(float step)
         {

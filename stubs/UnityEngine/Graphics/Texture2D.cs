@@ -32,12 +32,6 @@ namespace UnityEngine
             data[i] = ToByte(color.r); data[i + 1] = ToByte(color.g); data[i + 2] = ToByte(color.b); data[i + 3] = ToByte(color.a);
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            int i = Index(x, y);
-            return new Color(data[i] / 255f, data[i + 1] / 255f, data[i + 2] / 255f, data[i + 3] / 255f);
-        }
-
         public void Apply() { }
 
         public byte[] EncodeToPNG()

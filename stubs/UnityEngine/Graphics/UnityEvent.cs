@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         // Listeners on destroyed engine objects are skipped, as the engine does.
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) if (!(call.Target is Object o) || o) call(); }
     }

@@ -35,14 +35,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-            if (string.IsNullOrWhiteSpace(json)) return;
-            object target = objectToOverwrite;
-            using (JsonDocument doc = Parse(json)) Read(doc.RootElement, ref target);
-        }
-
         static JsonDocument Parse(string json)
         {
             try { return JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }); }

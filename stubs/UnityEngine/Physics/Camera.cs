@@ -33,13 +33,6 @@ namespace UnityEngine
             Vector2 h = HalfView;
             return new Vector3(p.x + (v.x * 2 - 1) * h.x, p.y + (v.y * 2 - 1) * h.y, p.z + v.z);
         }
-
-        public Vector3 WorldToViewportPoint(Vector3 w)
-        {
-            Vector3 p = transform.position;
-            Vector2 h = HalfView;
-            return new Vector3((w.x - p.x) / (2 * h.x) + 0.5f, (w.y - p.y) / (2 * h.y) + 0.5f, w.z - p.z);
-        }
     }
 
     public static class Screen
@@ -61,9 +54,6 @@ namespace UnityEngine
         internal bool now, was;
         public int index { get { return i; } }
         public bool isVisible { get { return now; } }
-        public bool wasVisible { get { return was; } }
-        public bool hasBecomeVisible { get { return now && !was; } }
-        public bool hasBecomeInvisible { get { return was && !now; } }
     }
 
     public class CullingGroup : IDisposable

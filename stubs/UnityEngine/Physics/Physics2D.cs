@@ -166,8 +166,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) { return new LayerMask { mask = value }; }
 
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-
         public static int GetMask(params string[] layerNames)
         {
             int result = 0;
