@@ -45,7 +45,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void Cannon_FiresOnItsAnimationEvent_TimedFromTheAnimationsEnd()
+    public void CannonFiresOnItsAnimationEventTimedFromTheAnimationsEnd()
     {
         Cannon cannon = null;
         int shots = 0;
@@ -60,7 +60,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void Cannon_NotFiringBySelf_ShootsOnLaunch_PoolRunsOut()
+    public void CannonNotFiringBySelfShootsOnLaunchPoolRunsOut()
     {
         Cannon cannon = null;
         int shots = 0;
@@ -81,7 +81,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void Bomb_ExplodesOnSpace_SpreadingWhatItsPoolHolds()
+    public void BombExplodesOnSpaceSpreadingWhatItsPoolHolds()
     {
         Bomb bomb = null;
         Stage(() =>
@@ -102,7 +102,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void LosCannon_AimsAndStartsShotsOnlyInLineOfSight()
+    public void LosCannonAimsAndStartsShotsOnlyInLineOfSight()
     {
         LosCannon cannon = null;
         GameObject wall = null;
@@ -132,7 +132,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void TargetingCannon_TurnsAtItsRate_WithinItsLimits()
+    public void TargetingCannonTurnsAtItsRateWithinItsLimits()
     {
         TargetingCannon aim = null;
         Transform player = Stage(() =>
@@ -147,7 +147,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void Missile_LinecastCatchesAThinWall_SnapsAndImpacts()
+    public void MissileLinecastCatchesAThinWallSnapsAndImpacts()
     {
         Stage(() => GameScenes.Box("ThinWall", new Vector3(3, 3.5f, 0), new Vector2(2, 0.05f)).gameObject.layer = WallLayer);
         Missile m = Launched(MissilePrefab(), 3, new Vector2(0, 60));
@@ -157,7 +157,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void Missile_StartTime_FilteredOverlap_Lifetime_OwnImpacts()
+    public void MissileStartTimeFilteredOverlapLifetimeOwnImpacts()
     {
         Stage(() => GameScenes.Box("Wall", new Vector3(4, 2, 0), new Vector2(1, 4)).gameObject.layer = WallLayer);
         Missile prefab = MissilePrefab();
@@ -186,7 +186,7 @@ public class CannonTests : EngineTest
     static bool TrailPlaying() => Object.FindObjectsOfType<ParticleSystem>().Single(p => p.name.StartsWith("Trail")).isPlaying;
 
     [Fact]
-    public void HomingMissile_SteersOntoThePlayer_TrailStops()
+    public void HomingMissileSteersOntoThePlayerTrailStops()
     {
         Stage();
         HomingMissile m = Homing(3);
@@ -198,7 +198,7 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void HomingMissile_Accelerates_DiesWithThePlayerIfFlying()
+    public void HomingMissileAcceleratesDiesWithThePlayerIfFlying()
     {
         JumpingLevel level = Stage();
         HomingMissile m = Homing(0);

@@ -26,7 +26,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void Circle_DrawsAClosedEllipseInLocalSpace()
+    public void CircleDrawsAClosedEllipseInLocalSpace()
     {
         Circle circle = null;
         Scene(() =>
@@ -44,7 +44,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void FlippingObstacle_CyclesOverFrames_DrivingJerkingMovement()
+    public void FlippingObstacleCyclesOverFramesDrivingJerkingMovement()
     {
         JerkingMovement spike = null;
         var log = new List<string>();
@@ -67,7 +67,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void FlippingObstacle_ZeroWarningSkipped_StartTimePhase_NoDrift()
+    public void FlippingObstacleZeroWarningSkippedStartTimePhaseNoDrift()
     {
         var log = new List<string>();
         FlippingObstacle flip = null;
@@ -81,7 +81,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void ResizingEnemy_StartPose_GrowsAndShrinks()
+    public void ResizingEnemyStartPoseGrowsAndShrinks()
     {
         ResizingEnemy enemy = null;
         Stage(() =>
@@ -100,7 +100,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void ExpandingOrbitingEnemy_ScalesAndOrbits_ResumesWhenInterrupted()
+    public void ExpandingOrbitingEnemyScalesAndOrbitsResumesWhenInterrupted()
     {
         ExpandingOrbitingEnemy enemy = null;
         Stage(() =>
@@ -139,7 +139,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void HuntingWall_SlamsWhenPlayerIsLevel_ImpactsAndRetracts()
+    public void HuntingWallSlamsWhenPlayerIsLevelImpactsAndRetracts()
     {
         HuntingWall wall = null;
         Transform player = Stage(() => wall = Hunter(4)).player.transform;
@@ -157,7 +157,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void HuntingWall_ForcedBackMidSlam_IsRearmedWithoutAnImpact()
+    public void HuntingWallForcedBackMidSlamIsRearmedWithoutAnImpact()
     {
         HuntingWall wall = null;
         Transform player = Stage(() => wall = Hunter(4)).player.transform;
@@ -187,7 +187,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void Laser_StretchesToTheBlocker()
+    public void LaserStretchesToTheBlocker()
     {
         Laser laser = null;
         Stage(() => { laser = Beam(); Blocker(3, 5, 4); });
@@ -200,7 +200,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void Laser_NearerSideHit_OtherLayers_FullLength()
+    public void LaserNearerSideHitOtherLayersFullLength()
     {
         Laser laser = null;
         BoxCollider2D far = null, nearLeft = null;
@@ -223,7 +223,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void ScrollingWall_RisesOnLaunch_LiftingTheCameraFloor()
+    public void ScrollingWallRisesOnLaunchLiftingTheCameraFloor()
     {
         ScrollingWall wall = null;
         PlayerSpawner spawner = null;
@@ -238,7 +238,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void ScrollingWall_RelaunchRestarts_GoalStops()
+    public void ScrollingWallRelaunchRestartsGoalStops()
     {
         ScrollingWall wall = null;
         PlayerSpawner spawner = null;
@@ -263,7 +263,7 @@ public class ObstacleTests : EngineTest
     }
 
     [Fact]
-    public void PlayerProximityEvent_EntersAndLeavesWithHysteresis_StartingInsideIsActive()
+    public void PlayerProximityEventEntersAndLeavesWithHysteresisStartingInsideIsActive()
     {
         int[] counts = new int[2], early = new int[2];
         Transform player = Stage(() => { Proximity(10, counts); Proximity(1, early); }).player.transform;

@@ -22,7 +22,7 @@ public class TextTests : EngineTest
     }
 
     [Fact]
-    public void AppearingString_TypesItsTextWithItsSound()
+    public void AppearingStringTypesItsTextWithItsSound()
     {
         AppearingString s = null;
         Scene(() => s = Typed("Text"));
@@ -44,7 +44,7 @@ public class TextTests : EngineTest
     }
 
     [Fact]
-    public void AppearingString_Once_NotInactiveOrMobile_SoundStopsOnDestroy()
+    public void AppearingStringOnceNotInactiveOrMobileSoundStopsOnDestroy()
     {
         AppearingString once = null, mobile = null, hidden = null;
         Scene(() => { once = Typed("Once"); mobile = Typed("Mobile", true); hidden = Typed("Hidden"); });
