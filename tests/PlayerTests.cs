@@ -107,14 +107,17 @@ namespace GameTests
             });
             Assert.Equal(Vector3.zero, spawner.resetCurtainTransform.localScale);
             Assert.Equal(1, launches);
+            level._camera.ForceMove(7);
             level.player.transform.position = new Vector3(1.8f, 2.5f, 0);
-            float largest = 0;
+            float largest = 0, cameraAtReset = 0;
             for (int i = 0; i < 40; i++)
             {
                 Run(1);
                 largest = Mathf.Max(largest, spawner.resetCurtainTransform.localScale.x);
+                if (resets == 1 && cameraAtReset == 0) cameraAtReset = Camera.main.transform.position.y;
             }
             Assert.Equal(10f, largest);
+            Assert.Equal(3f, cameraAtReset, 1);
             Assert.Equal(1, resets);
             Assert.Equal(Vector3.zero, spawner.resetCurtainTransform.localScale);
             Assert.Equal(2, launches);
