@@ -97,7 +97,7 @@ namespace Example
             return system;
         }
 
-        static ColorScheme AddColorScheme(GameObject level, WorldColorSchemes world)
+        public static ColorScheme AddColorScheme(GameObject level, WorldColorSchemes world)
         {
             var scheme = level.AddComponent<ColorScheme>();
             scheme.schemeID = world;

@@ -56,10 +56,7 @@ namespace GameTests
             {
                 JumpGameCamera camera = GameScenes.BuildCamera(-2, 12);
                 GameObject levelObject = GameScenes.Obj("Level", Vector3.zero);
-                var scheme = levelObject.AddComponent<ColorScheme>();
-                scheme.backGround = GameScenes.WorldBackgrounds[0];
-                scheme.foreGround = Color.white;
-                scheme.danger = Color.red;
+                GameScenes.AddColorScheme(levelObject, WorldColorSchemes.World1);
                 level = levelObject.AddComponent<JumpingLevel>();
                 level.InitializeGameplay = false;
                 GameObject player = GameScenes.Obj("Player", Vector3.zero);

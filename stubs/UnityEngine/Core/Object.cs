@@ -111,12 +111,18 @@ namespace UnityEngine
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
                     else if (depth < 5 && ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute)))
                     {
-                        object value = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft);
+                        object value = NewInstance(ft);
                         FillSerializedDefaults(value, depth + 1);
                         f.SetValue(target, value);
                     }
                 }
             }
+        }
+
+        // A new [Serializable] object: its field initializers run where it has a parameterless constructor.
+        static object NewInstance(Type type)
+        {
+            return type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)
@@ -139,8 +145,7 @@ namespace UnityEngine
             }
             if (!type.IsValueType && type.IsDefined(typeof(SerializableAttribute)))
             {
-                object copy = type.GetConstructor(Type.EmptyTypes) == null
-                    ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type) : Activator.CreateInstance(type);
+                object copy = NewInstance(type);
                 CopyFields(value, copy, type, map);
                 return copy;
             }
