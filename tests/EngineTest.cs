@@ -71,6 +71,20 @@ namespace GameTests
             return level;
         }
 
+        /// <summary>Boots and plays the example level (walls at x = ±2.5, a spike at (1.8, 2.5)) with extras, until the launch.</summary>
+        protected static JumpingLevel PlayLevel(Action<JumpingLevel> extra = null)
+        {
+            Boot();
+            JumpingLevel level = null;
+            Scene(() =>
+            {
+                level = GameScenes.BuildLevel(WorldColorSchemes.World1);
+                extra?.Invoke(level);
+            }, GameScenes.FirstLevel);
+            Run(30);
+            return level;
+        }
+
         /// <summary>Fails with the scripts' exceptions, if any were thrown during frames.</summary>
         protected static void NoErrors() { Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors)); }
 

@@ -14,15 +14,6 @@ namespace GameTests
         static int ActiveScene { get { return SceneManager.GetActiveScene().buildIndex; } }
         static bool Playing(string path) { return RuntimeManager.Instances.Any(i => i.Path == path && i.Playing); }
 
-        /// <summary>Boots and plays the first example level until the player has been launched.</summary>
-        static JumpingLevel PlayFirstLevel()
-        {
-            Boot();
-            EngineLoop.LoadSceneNow(GameScenes.FirstLevel);
-            Run(30);
-            return JumpingLevel._currentLevel;
-        }
-
         [Fact]
         public void BootAppliesTheSavedSoundSettingsAndLoadsTheMainMenu()
         {
@@ -59,7 +50,7 @@ namespace GameTests
         [Fact]
         public void ReachingTheGoalClearsTheLevelAndTransitionsToTheNextWorld()
         {
-            JumpingLevel level = PlayFirstLevel();
+            JumpingLevel level = PlayLevel();
             var digits = Object.FindObjectOfType<TextMeshProUGUI>();
             level.player.transform.position = Object.FindObjectOfType<Goal>().transform.position;
             Run(2);
@@ -117,7 +108,7 @@ namespace GameTests
         [Fact]
         public void EscapeTogglesThePauseOfTimeGameplaySoundsAndListeners()
         {
-            JumpingLevel level = PlayFirstLevel();
+            JumpingLevel level = PlayLevel();
             bool? told = null;
             JumpingLevel.GameIsPaused += running => told = running;
             Input.PressKey(KeyCode.Escape);

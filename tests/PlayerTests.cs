@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Example;
 using FMODUnity;
@@ -10,20 +9,6 @@ namespace GameTests
 {
     public class PlayerTests : EngineTest
     {
-        /// <summary>Boots and plays the example level (walls at x = ±2.5, a spike at (1.8, 2.5)) with extras, until the launch.</summary>
-        static JumpingLevel PlayLevel(Action<JumpingLevel> extra = null)
-        {
-            Boot();
-            JumpingLevel level = null;
-            Scene(() =>
-            {
-                level = GameScenes.BuildLevel(WorldColorSchemes.World1);
-                extra?.Invoke(level);
-            }, GameScenes.FirstLevel);
-            Run(30);
-            return level;
-        }
-
         static void Tap(bool left) { Input.Tap(new Vector2(left ? 100 : 1000, 960)); }
 
         [Fact]
