@@ -34,6 +34,8 @@ namespace TapBounce
             startSize = _movement.Radius;
             targetSize = startSize;
             targetSize *= targetSizeMultiplier;
+            // The first beat in this scene is measured from the music's last beat before it.
+            lastT = BackGroundMusic.LastBeatT;
         }
 
         // Update is called once per frame
@@ -50,20 +52,20 @@ namespace TapBounce
                 beatLenght = BackGroundMusic.LastBeatT - lastT;
                 lastT = BackGroundMusic.LastBeatT;
                 animationLenght = beatLenght * beatLenghtMultiplier;
+                // With noise of about 0 to 1, the pulse lasts between animationLenght and
+                // animationLenght times (1 + variance).
+                currentAnimationLenght = animationLenght + Mathf.PerlinNoise(Time.time, Time.time) * animationLenght * animationLenghtVariance;
             }
             // Time since the last beat, as a fraction of the pulse length.
             currentRatio = (Time.time - BackGroundMusic.LastBeatT) / currentAnimationLenght;
 
-            // A pulse lasts until the ratio passes 1; then a new length is chosen and the script
-            // waits. The next beat resets LastBeatT, the ratio drops below 1, and a new pulse
+            // A pulse lasts until the ratio passes 1; then the script waits. The next beat resets
+            // LastBeatT and chooses the pulse's length, the ratio drops below 1, and a new pulse
             // begins.
             if (isInTheMiddleOfBeat)
             {
                 if (currentRatio > 1f)
                 {
-                    // With noise of about 0 to 1, the next pulse lasts between animationLenght and
-                    // animationLenght times (1 + variance).
-                    currentAnimationLenght = animationLenght + Mathf.PerlinNoise(Time.time, Time.time) * animationLenght * animationLenghtVariance;
                     isInTheMiddleOfBeat = false;
                 }
             }

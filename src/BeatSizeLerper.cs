@@ -29,6 +29,8 @@ namespace TapBounce
             startSize = transform.localScale;
             targetSize = startSize;
             targetSize *= targetSizeMultiplier;
+            // The first beat in this scene is measured from the music's last beat before it.
+            lastT = BackGroundMusic.LastBeatT;
         }
 
         // Update is called once per frame

@@ -56,7 +56,7 @@ namespace TapBounce{
 			}
 			float deltaTime = JumpingLevel.GamePlayDeltaTime;
 			inputBlockTime -= deltaTime;
-			if(MobileInput.InputGot)
+			if(MobileInput.InputGot && JumpingLevel.isGameRunning)
 			{
 				float side = MobileInput.isInputLeft ? -1 : 1;
 				if(inputBlockTime <= 0 || (inputBlockDirection != 0 && side == Mathf.Sign(inputBlockDirection)))

@@ -118,8 +118,13 @@ namespace GameTests
             Assert.True(RuntimeManager.Buses[Constants.GamePlayBusPath].Paused);
             Assert.False(told);
             Vector3 frozen = level.player.transform.position;
+            Vector2 velocity = level.player.velocity;
+            int sounds = RuntimeManager.Instances.Count;
+            Input.Tap(new Vector2(100, 960));
             Run(10);
             Assert.Equal(frozen, level.player.transform.position);
+            Assert.Equal(velocity, level.player.velocity);
+            Assert.Equal(sounds, RuntimeManager.Instances.Count);
             Input.PressKey(KeyCode.Escape);
             Run(1);
             Assert.Equal(1f, Time.timeScale);

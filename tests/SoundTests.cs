@@ -18,7 +18,9 @@ namespace GameTests
             SpriteRenderer reactor = null;
             BeatSizeLerper lerper = null;
             PolarParticleMovement polar = null;
-            Stage(() =>
+            Stage();
+            Run(6 * FramesPerBeat);
+            Scene(() =>
             {
                 bar = Obj("Bar").AddComponent<BeatBar>();
                 bar.maxHeight = Obj("BarTop", new Vector3(0, 4, 0)).transform;
@@ -36,11 +38,13 @@ namespace GameTests
                 polar.MovementOnRadius = polar.RotationChangeCurve = Curve(1);
                 var pulse = polar.gameObject.AddComponent<BeatReactingPolarParticles>();
                 pulse.targetSizeMultiplier = 3;
-                pulse.sizeChangeCurve = Linear();
+                pulse.sizeChangeCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0));
                 pulse.beatLenghtMultiplier = 0.5f;
-            });
+            }, 2);
             Assert.True(RuntimeManager.Instances.Single(i => i.Path == GameScenes.WorldMusic[0]).Playing);
             Run(FramesPerBeat);
+            Assert.Equal(1f, lerper.transform.localScale.x);
+            Assert.Equal(1f, polar.Radius);
             Assert.Equal(Time.time, BackGroundMusic.LastBeatT);
             Assert.False(reactor.enabled);
             Run(10);
@@ -49,9 +53,11 @@ namespace GameTests
             Run(FramesPerBeat - 10);
             Assert.True(reactor.enabled);
             Assert.Equal(0f, bar.transform.position.y);
-            Run(FramesPerBeat / 2 + 1);
+            Run(FramesPerBeat / 4 + 1);
+            Assert.InRange(polar.Radius, 2.9f, 3f);
+            Run(FramesPerBeat / 4);
             Assert.InRange(lerper.transform.localScale.x, 1.9f, 2f);
-            Assert.InRange(polar.Radius, 2f, 3f);
+            Assert.Equal(1f, polar.Radius);
             JumpingLevel.PauseGame();
             Assert.False(bar.enabled);
             JumpingLevel.PauseGame();
