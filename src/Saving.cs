@@ -20,12 +20,7 @@ namespace TapBounce{
 			{
 				return new SaveData();
 			}
-			SaveData data = JsonUtility.FromJson<SaveData>(File.ReadAllText(SavePath));
-			if(data.clearedLevels == null)
-			{
-				data.clearedLevels = new int[0];
-			}
-			return data;
+			return JsonUtility.FromJson<SaveData>(File.ReadAllText(SavePath));
 		}
 
 		public static void SaveData(SaveData data, string path)

@@ -18,7 +18,7 @@ namespace TapBounce{
 			this.minElevation = minElevation;
 			this.maxElevation = maxElevation;
 			SetRadius(cartesian.magnitude);
-			float elevationAngle = radius > 0 ? Mathf.Asin(Mathf.Clamp(cartesian.y / cartesian.magnitude, -1, 1)) : 0;
+			float elevationAngle = cartesian.magnitude > 0 ? Mathf.Asin(Mathf.Clamp(cartesian.y / cartesian.magnitude, -1, 1)) : 0;
 			SetRotation(Mathf.Atan2(cartesian.z, cartesian.x), elevationAngle);
 		}
 

@@ -170,6 +170,8 @@ namespace GameTests
             coordinates.Rotate(0, 1);
             Assert.Equal(0.5f, coordinates.elevation, 4);
             Assert.Equal(Mathf.Sin(0.5f), coordinates.toCartesian.y, 4);
+            var centre = new SphericalCoordinates(Vector3.zero, 0.1f, 100, 0, Mathf.PI * 2, -1, 1);
+            Assert.Equal(new Vector3(0.1f, 0, 0), centre.toCartesian);
         }
     }
 }

@@ -26,7 +26,7 @@ public class CannonTests : EngineTest
     static T AddCannon<T>(float x, float y, int missiles, string clip = "CannonLaunch", string evt = "Fire") where T : Cannon
     {
         GameObject g = Obj("Cannon", new Vector3(x, y, 0));
-        g.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip(clip, 0.5f, new AnimationEvent { time = 0.25f, functionName = evt }));
+        g.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip(clip, 0.5f, new AnimationEvent { time = 0.25f, functionName = evt })) { speedParameter = "FiringSpeed" };
         var c = g.AddComponent<T>();
         c.firingPoint = Obj("FiringPoint", new Vector3(x, y + 0.5f, 0), g.transform).transform;
         c.missilePrefab = MissilePrefab(); c.missileAmount = missiles; c.speed = 10; c.firingInterval = 1;
@@ -45,17 +45,20 @@ public class CannonTests : EngineTest
     }
 
     [Fact]
-    public void CannonFiresOnItsAnimationEventTimedFromTheAnimationsEnd()
+    public void CannonFiresOnItsAnimationEventTimedFromTheAnimationsEndAtItsFiringSpeed()
     {
-        Cannon cannon = null;
+        Cannon cannon = null, fast = null;
         int shots = 0;
-        Stage(() => { cannon = AddCannon<Cannon>(3, 0, 2); cannon.startTime = 0.5f; });
+        var fastShots = new System.Collections.Generic.List<float>();
+        Stage(() => { cannon = AddCannon<Cannon>(3, 0, 2); cannon.startTime = 0.5f; fast = AddCannon<Cannon>(-3, 0, 2); fast.firingSpeed = 2; });
         cannon.launchingEvent.AddListener(() => shots++);
+        fast.launchingEvent.AddListener(() => fastShots.Add(Time.time));
         Seconds(1.7f); Assert.Equal(0, shots);
         Seconds(0.2f); Assert.Equal(1, shots);
         Assert.True(Flying(cannon).Single().transform.position.y > 1);
         Seconds(1.3f); Assert.Equal(1, shots); // the next shot waits for Idle (2.0) plus firingInterval
         Seconds(0.3f); Assert.Equal(2, shots);
+        Assert.InRange(fastShots[1] - fastShots[0], 1.2f, 1.3f); // the half-length clip: interval 1 + 0.25
         NoErrors();
     }
 

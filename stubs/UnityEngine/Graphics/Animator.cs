@@ -26,6 +26,8 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips;
+        // The float parameter that multiplies the clips' playback speed, as a state's speed multiplier does; none plays them at 1.
+        public string speedParameter;
         public RuntimeAnimatorController(params AnimationClip[] clips) { animationClips = clips ?? new AnimationClip[0]; }
     }
 
@@ -71,7 +73,9 @@ namespace UnityEngine
             if (clip == null) return;
             AnimationClip playing = clip;
             int play = plays;
-            float from = clipTime, to = clipTime + Time.deltaTime;
+            string speedParameter = runtimeAnimatorController != null ? runtimeAnimatorController.speedParameter : null;
+            float speed = speedParameter != null && floats.TryGetValue(speedParameter, out float value) ? value : 1;
+            float from = clipTime, to = clipTime + Time.deltaTime * speed;
             bool inclusive = fresh;
             clipTime = to;
             fresh = false;
