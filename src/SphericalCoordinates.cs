@@ -17,8 +17,9 @@ namespace TapBounce{
 			this.maxPolar = maxPolar;
 			this.minElevation = minElevation;
 			this.maxElevation = maxElevation;
-			SetRadius(cartesian.magnitude);
-			float elevationAngle = cartesian.magnitude > 0 ? Mathf.Asin(Mathf.Clamp(cartesian.y / cartesian.magnitude, -1, 1)) : 0;
+			float length = cartesian.magnitude;
+			SetRadius(length);
+			float elevationAngle = length > 0 ? Mathf.Asin(Mathf.Clamp(cartesian.y / length, -1, 1)) : 0;
 			SetRotation(Mathf.Atan2(cartesian.z, cartesian.x), elevationAngle);
 		}
 
