@@ -31,6 +31,14 @@ namespace TapBounce
             }
         }
 
+        private void OnDestroy()
+        {
+            if (monster != null)
+            {
+                monster.currentStateChanged -= CheckIfNeededToActivate;
+            }
+        }
+
         /// <summary>
         /// Uses greater-or-equal, so an obstacle for state 2 stays on in states 3 and up and turns
         /// off again if the index drops below 2.

@@ -76,7 +76,7 @@ namespace TapBounce{
 			{
 				t+=Time.deltaTime;
 				
-				if(t/appearingCurve.Lenght >= (amountOfCharactersWritten+1)*characterAppearingInterval)
+				while(amountOfCharactersWritten < MessageToWrite.Length && t/appearingCurve.Lenght >= (amountOfCharactersWritten+1)*characterAppearingInterval)
 				{
 					stringToWrite[amountOfCharactersWritten] = MessageToWrite.ToCharArray()[amountOfCharactersWritten];
 					amountOfCharactersWritten++;

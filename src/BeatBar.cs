@@ -47,6 +47,7 @@ namespace TapBounce
             BackGroundMusic.BeatEvent += ReactToBeat;
 
             destinationPosition = startPosition;
+            destinationY = startPosition.y;
 
             // Each bar gets noise speeds between one and two times the set value, so bars sharing
             // a beat do not rise in step.
@@ -67,6 +68,7 @@ namespace TapBounce
         private void OnDestroy()
         {
             BackGroundMusic.BeatEvent -= ReactToBeat;
+            JumpingLevel.GameIsPaused -= Pause;
         }
 
         void ReactToBeat()

@@ -32,7 +32,7 @@ namespace TapBounce
         public override void Tick(float deltaTime)
         {
             base.Tick(deltaTime);
-            t += Time.deltaTime;
+            t += deltaTime;
             if (t >= LengthOfDeath)
             {
                 monster.NextState();

@@ -33,6 +33,11 @@ namespace TapBounce
             spriteRenderers = GetComponentsInChildren<SpriteRenderer>();
         }
 
+        private void OnDestroy()
+        {
+            JumpingLevel.PlayerDeath -= ResetOnPlayerDeath;
+        }
+
         public void ResetOnPlayerDeath()
         {
             // Cancels a shrink still under way, so its DoneMinimizing callback can't hide the

@@ -35,11 +35,17 @@ namespace TapBounce
             JumpingLevel.PlayerDeath += ResetOnPlayerDeath;
         }
 
+        private void OnDestroy()
+        {
+            JumpingLevel.PlayerDeath -= ResetOnPlayerDeath;
+        }
+
         public override void Launch(Vector2 startVelocity, float startTime = 0)
         {
             velocity = startVelocity;
 
             speed = startVelocity.magnitude;
+            currentAcceleration = 0;
 
             _thisTransform = GetComponent<Transform>();
             // Faces the launch direction, so steering starts from it.

@@ -5,7 +5,8 @@
  * either the gameplay state or a fixed hold. The gameplay state drags a dead-zone band behind the
  * player and smooths toward it with a directional look-ahead. The pan state eases to a point over
  * a set time and then re-enters the state that was active before it. Every state clamps y to the
- * shared limits and adds CameraOffSet and the shake offset last.
+ * shared limits and adds CameraOffSet and the shake offset last; a state that starts from the rig's
+ * position takes both off it first.
  */
 using UnityEngine;
 
@@ -85,6 +86,10 @@ namespace TapBounce
         /// </summary>
         private Vector2 cameraSmoothVelocity;
         private JumpingCameraState _currentCameraState;
+        /// <summary>
+        /// The shake the last tick added to the rig; moves that place the rig without one clear it.
+        /// </summary>
+        private Vector3 shakeOffSet;
 
         #endregion
 
@@ -180,6 +185,7 @@ namespace TapBounce
             // Only y is clamped; x is used as given, and CameraOffSet is added after the clamp.
             position.y = Mathf.Clamp(position.y, worldBottomRightLimit.y, worldTopLeftLimit.y);
             _thisTransform.position = (Vector3)position + CameraOffSet;
+            shakeOffSet = Vector3.zero;
             EnterCameraState(new StayOnPlaceState(this));
         }
 
@@ -198,6 +204,7 @@ namespace TapBounce
         {
             position.y = Mathf.Clamp(position.y, worldBottomRightLimit.y, worldTopLeftLimit.y);
             _thisTransform.position = (Vector3)position + CameraOffSet;
+            shakeOffSet = Vector3.zero;
         }
 
         /// <summary>
@@ -239,6 +246,7 @@ namespace TapBounce
             // X is reset to zero and z comes from CameraOffSet; the current state keeps running
             // and may move the rig again on its next tick.
             _thisTransform.position = new Vector3(0, y, 0) + CameraOffSet;
+            shakeOffSet = Vector3.zero;
         }
         #endregion
 
@@ -313,14 +321,15 @@ namespace TapBounce
                 camera.currentLookAheadOffSet.y = Mathf.SmoothDamp(camera.currentLookAheadOffSet.y, camera.targetLookAheadDistance, ref camera.LookAheadVelocity, camera.LookAheadSmoothTime);
 
                 //Smooth out camera movement to make it look smooth
-                Vector2 cameraPositionSmooth = Vector2.SmoothDamp(camera._thisTransform.position, camera.cameraAreaPosition + camera.currentLookAheadOffSet + camera.CameraStaticLookAhead, ref camera.cameraSmoothVelocity, camera.MainCameraSmoothTime,
+                Vector2 cameraPositionSmooth = Vector2.SmoothDamp(camera._thisTransform.position - camera.CameraOffSet - camera.shakeOffSet, camera.cameraAreaPosition + camera.currentLookAheadOffSet + camera.CameraStaticLookAhead, ref camera.cameraSmoothVelocity, camera.MainCameraSmoothTime,
                     camera.CameraMainSmoothingMaxSpeed, Time.deltaTime);
                 // The target is the band centre plus the eased look-ahead plus
                 // CameraStaticLookAhead, and converting to Vector2 drops z. Only y is clamped,
                 // after smoothing, so the limits win over the smoothing at the level edges.
                 cameraPositionSmooth.y = Mathf.Clamp(cameraPositionSmooth.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y);
                 // Offset and shake are added after the clamp, so they are not limited by it.
-                camera._thisTransform.position = (Vector3)cameraPositionSmooth + camera.CameraOffSet + camera.screenShaker.Update();
+                camera.shakeOffSet = camera.screenShaker.Update();
+                camera._thisTransform.position = (Vector3)cameraPositionSmooth + camera.CameraOffSet + camera.shakeOffSet;
             }
         }
 
@@ -351,7 +360,7 @@ namespace TapBounce
             public override void EnterState()
             {
                 StartTime = Time.time;
-                startPosition = camera._thisTransform.position;
+                startPosition = camera._thisTransform.position - camera.CameraOffSet - camera.shakeOffSet;
 
                 float distance = (startPosition - targetPosition).magnitude;
 
@@ -378,7 +387,8 @@ namespace TapBounce
                 float timePercent = (Time.time - StartTime) / movementLenght;
                 Vector2 position = Vector2.Lerp(startPosition, targetPosition, panEasing.Evaluate(timePercent));
                 position.y = Mathf.Clamp(position.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y);
-                camera._thisTransform.position = (Vector3)position + camera.CameraOffSet + camera.screenShaker.Update();
+                camera.shakeOffSet = camera.screenShaker.Update();
+                camera._thisTransform.position = (Vector3)position + camera.CameraOffSet + camera.shakeOffSet;
 
                 // Handover happens after this frame's position is set, so the last frame lands on
                 // the eased end point.
@@ -392,8 +402,8 @@ namespace TapBounce
         }
 
         /// <summary>
-        /// Holds the position the rig had when the state was entered, re-clamped each frame, with
-        /// offset and shake added on top.
+        /// Holds the position the rig had when the state was entered, less the offset and shake,
+        /// re-clamped each frame, with offset and shake added on top again.
         /// </summary>
         public class StayOnPlaceState : JumpingCameraState
         {
@@ -405,7 +415,7 @@ namespace TapBounce
 
             public override void EnterState()
             {
-                startPosition = camera._thisTransform.position;
+                startPosition = camera._thisTransform.position - camera.CameraOffSet - camera.shakeOffSet;
             }
 
             public override void Tick()
@@ -414,7 +424,8 @@ namespace TapBounce
                 // Clamping every frame means a limit moved by MoveCameraBottomY or MoveCameraTopY
                 // still pushes the held view.
                 position.y = Mathf.Clamp(position.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y);
-                camera._thisTransform.position = (Vector3)position + camera.CameraOffSet + camera.screenShaker.Update();
+                camera.shakeOffSet = camera.screenShaker.Update();
+                camera._thisTransform.position = (Vector3)position + camera.CameraOffSet + camera.shakeOffSet;
             }
         }
 

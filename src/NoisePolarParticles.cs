@@ -18,7 +18,7 @@ namespace TapBounce
                 angle += RotationChangeCurve.AnimationCurve.Evaluate((particles[i].remainingLifetime / RotationChangeCurve.Lenght) % 1) * RotationChangeAmount;
 
                 float particleRadius = MovementOnRadius.AnimationCurve.Evaluate((particles[i].remainingLifetime / MovementOnRadius.Lenght) % 1) * 
-                    (Radius + (Mathf.PerlinNoise(particles[i].randomSeed, particles[i].randomSeed) * NoiseRadiusAmount));
+                    (Radius + (Mathf.PerlinNoise(particles[i].randomSeed % 1000 / 100f, particles[i].randomSeed % 1000 / 100f) * NoiseRadiusAmount));
                 
 
                 position.x = Mathf.Sin(Mathf.Deg2Rad * angle) * particleRadius;

@@ -137,7 +137,7 @@ public class OrbitGameCamera : MonoBehaviour
         {
             // Max speed is fixed at 100 and the frame delta is passed in explicitly; the smoothing
             // uses only x and y.
-            Vector2 cameraPositionSmooth = Vector2.SmoothDamp(camera.cameraTransform.position, targetTransform.position + camera.targetPositionOffSet, ref smoothVelocity, SmoothingTime, 100f, deltaTime);
+            Vector2 cameraPositionSmooth = Vector2.SmoothDamp(camera.cameraTransform.position - camera.targetPositionOffSet, targetTransform.position, ref smoothVelocity, SmoothingTime, 100f, deltaTime);
            
             // X is clamped between the left and right limits, and y between the bottom and top
             // limits.

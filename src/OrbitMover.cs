@@ -53,7 +53,7 @@ namespace TapBounce {
 
 			Vector3 nextPosition = Vector3.zero;
 
-			for (int i = 0; i < amount - 1; i ++) {
+			for (int i = 0; i < amount; i ++) {
 				rotationLefts += (360 / amount);
 
 				nextPosition.x = Mathf.Sin((Mathf.Deg2Rad * rotationLefts)) * XRadius;

@@ -37,7 +37,7 @@ namespace TapBounce {
 
 				currentTimeToNextPoint = (patrolPoints[currentPointIndex % patrolPoints.Length].position - patrolPoints[(currentPointIndex + 1) % patrolPoints.Length].position).magnitude / Speed;
 
-				lastPointReachedT = Time.time - (T - 1) / currentTimeToNextPoint;
+				lastPointReachedT = Time.time - (T - 1) / T * timeUpToNow;
 
 				timeUpToNow = Time.time - lastPointReachedT;
 

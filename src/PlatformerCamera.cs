@@ -39,6 +39,10 @@ namespace TapBounce
         private Vector3 originalTargetPositionOffSet;
 
         ScreenShaker screenShaker;
+        /// <summary>
+        /// The shake the last LateUpdate added; Initialize clears it with the shaker.
+        /// </summary>
+        Vector3 shakeOffSet;
 
         private float _originalViewPortWorldHeight;
         private float _originalViewPortWorldWidth;
@@ -91,6 +95,7 @@ namespace TapBounce
             }
 
             screenShaker = new ScreenShaker();
+            shakeOffSet = Vector3.zero;
 
             // Snaps straight to the clamped target so the first LateUpdate does not glide in from
             // wherever the rig was placed.
@@ -116,8 +121,9 @@ namespace TapBounce
 
         private void LateUpdate()
         {
-            // Only x and y are smoothed, at most 100 units per second.
-            Vector2 target = Vector2.SmoothDamp(cameraTransform.position,
+            // Only x and y are smoothed, at most 100 units per second, from the followed point
+            // without last frame's offSet and shake.
+            Vector2 target = Vector2.SmoothDamp(cameraTransform.position - offSet - shakeOffSet,
                 playerTransform.position + targetPositionOffSet, ref velocity, SmoothDampTime,100f, Time.deltaTime);
             // offSet is added after clamping, so the limits bind the followed point, not the final
             // camera position.
@@ -127,7 +133,8 @@ namespace TapBounce
 
             // The shake is added after clamping, so it can push the view past the limits by up to
             // the current intensity.
-            cameraTransform.position += screenShaker.Update();
+            shakeOffSet = screenShaker.Update();
+            cameraTransform.position += shakeOffSet;
         }
     }
 

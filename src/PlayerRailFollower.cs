@@ -26,6 +26,8 @@ namespace TapBounce {
 			width = Mathf.Abs(CenterPoint.position.x - RightMostPoint.position.x);
 
 			targetToFollow = JumpingLevel._currentLevel.player.transform;
+
+			currentX = transform.position.x;
 		}
 
 		// Update is called once per frame

@@ -38,6 +38,11 @@ namespace TapBounce {
 			startSize = graphicsTransform.localScale;
 		}
 
+		void OnDestroy () {
+			JumpingLevel.PlayerReachedGoalEvent -= StopOnPlayerGoalReached;
+			PlayerSpawner.PlayerLaunchedEvent -= ResetOnPlayerDeath;
+		}
+
 		public void ResetOnPlayerDeath () {
 
 			StopAllCoroutines();

@@ -47,7 +47,7 @@ public class ShakingEye : MonoBehaviour
             {
                 _newPosition = new Vector2(Random.Range(-shakeIntensity, shakeIntensity), Random.Range(-shakeIntensity, shakeIntensity));
             }
-            transform.localPosition = _currentPosition;
+            transform.localPosition = (Vector3)_currentPosition + startOffSet;
         }
         else
         {

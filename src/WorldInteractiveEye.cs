@@ -80,7 +80,7 @@ namespace TapBounce
                 }
                 else
                 {
-                    if ((!closeEye && target.position.y > TrackingLostCeiling + transform.position.y) || target.position.y < TrackingLostFloor + transform.position.y)
+                    if ((closeEye && target.position.y > TrackingLostCeiling + transform.position.y) || target.position.y < TrackingLostFloor + transform.position.y)
                     {
                         StartCoroutine(StaticCoroutines.ChangeSize(blinkingInformation.lidTransform, lidMinSize, EyeClosingCurve.Lenght, EyeClosingCurve.AnimationCurve, EyeClosed));
                         isClosed = true;

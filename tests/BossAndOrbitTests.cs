@@ -38,10 +38,13 @@ namespace GameTests
             Assert.Equal(new Vector3(0, 3, 0), boss.transform.position);
             Assert.Equal(1, boss._currentStateIndex);
             Assert.True(obstacleOn);
+            Object.Destroy(Object.FindObjectOfType<ActivateBasedOnBoss>().gameObject);
+            obstacleOn = false;
             Seconds(1f);
             Assert.InRange(Camera.main.transform.position.y, 6.9f, 7.01f);
             Object.FindObjectOfType<BossKillingBomb>().KillBoss();
             Assert.Equal(2, boss._currentStateIndex);
+            Assert.False(obstacleOn); // the destroyed obstacle no longer listens
             Seconds(0.4f);
             Assert.Equal(20f, wall.position.y);
             level.PlayerHasDied();
@@ -105,6 +108,7 @@ namespace GameTests
                 cameraObject.tag = "MainCamera";
                 cameraObject.AddComponent<Camera>();
                 var camera = cameraObject.AddComponent<OrbitGameCamera>();
+                camera.targetPositionOffSet = Vector3.up;
                 camera.worldTopLeftLimitPoint = Obj("TopLeft", new Vector3(-20, 20, 0)).transform;
                 camera.worldBottomRightLimitPoint = Obj("BottomRight", new Vector3(20, -20, 0)).transform;
                 var planet = Obj("Planet", new Vector3(6, 4, 0)).AddComponent<OrbitingPlanet>();
@@ -125,7 +129,7 @@ namespace GameTests
             Assert.Equal(level.startPlanet, player.currentPlanet);
             Seconds(6f);
             Assert.Equal(6f, Camera.main.transform.position.x, 1);
-            Assert.Equal(4f, Camera.main.transform.position.y, 1);
+            Assert.Equal(5f, Camera.main.transform.position.y, 1); // the offset once
             NoErrors();
         }
 

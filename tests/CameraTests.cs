@@ -82,6 +82,19 @@ public class CameraTests : EngineTest
     }
 
     [Fact]
+    public void OffSetAndShakeAreAddedOnce()
+    {
+        Level();
+        cam.EnterGamePlayState(); Put(5); Seconds(2);
+        cam.AddScreenShake(Shake(3)); // the followed position does not take up the shake
+        Assert.InRange(Shaken(0, 5), 0.01f, 0.34f);
+        cam.CameraOffSet = new Vector3(0, 1, -10);
+        At(1, 0, 6);
+        cam.MoveAndStayOnPlace(new Vector2(0, 4)); At(0.1f, 0, 5);
+        cam.PlayerDeathCameraPan(2, new Vector2(0, 6), Linear(), 0); At(1, 0, 6);
+    }
+
+    [Fact]
     public void ShakeCountsDownHops()
     {
         JumpGameCamera fresh = null;
@@ -111,17 +124,17 @@ public class CameraTests : EngineTest
             rig = pc = o.AddComponent<PlatformerCamera>();
             pc.worldTopLeftLimitPoint = Obj("TL", new Vector3(-20, 20)).transform;
             pc.worldBottomRightLimitPoint = Obj("BR", new Vector3(20, -20)).transform;
-            (pc.SmoothDampTime, pc.offSet, pc.targetPositionOffSet) = (0.1f, new Vector3(0, 0, -10), Vector3.up);
+            (pc.SmoothDampTime, pc.offSet, pc.targetPositionOffSet) = (0.1f, new Vector3(1, 0, -10), Vector3.up);
             player = Obj("Player", new Vector3(3, 4)).transform;
         });
-        pc.Initialize(player); At(0, 3, 5);
-        player.position = new Vector3(50, -50); At(2, 11.11f, -15);
-        player.position = new Vector3(-50, 50); At(2, -11.11f, 15);
+        pc.Initialize(player); At(0, 4, 5); At(1, 4, 5);
+        player.position = new Vector3(50, -50); At(2, 12.11f, -15); // offSet added once, after the clamp
+        player.position = new Vector3(-50, 50); At(2, -10.11f, 15);
         pc.worldTopLeftLimitPoint.position = new Vector3(0, 8); // collapse to (5, 4)
         pc.worldBottomRightLimitPoint.position = new Vector3(10, 0);
-        pc.Initialize(player); At(0, 5, 4);
+        pc.Initialize(player); At(0, 6, 4);
         pc.ShakeScreen(Shake(3));
-        Assert.InRange(Shaken(5, 4), 0.01f, 0.34f);
-        At(0, 5, 4);
+        Assert.InRange(Shaken(6, 4), 0.01f, 0.34f);
+        At(0, 6, 4);
     }
 }

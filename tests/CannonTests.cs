@@ -210,5 +210,11 @@ public class CannonTests : EngineTest
         level.PlayerHasDied();
         Assert.False(m.gameObject.activeSelf);
         Assert.Single(Impacts());
+        m.gameObject.SetActive(true); m.transform.position = new Vector3(4, 0, 0);
+        m.Launch(new Vector2(0, 5)); // a pooled relaunch starts again at its launch speed
+        Seconds(1); Assert.Equal(6.02f, m.transform.position.y, 0.01f);
+        Object.Destroy(m.gameObject);
+        Run(1);
+        level.PlayerHasDied(); // a destroyed missile no longer listens
     }
 }

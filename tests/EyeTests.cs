@@ -58,14 +58,14 @@ public class EyeTests : EngineTest
             eye.EyeOpeningCurve = eye.EyeClosingCurve = Curve(0.5f);
         }).player.transform;
         Assert.Equal(0, Lid(1, eye)); // player below: shut, no blinking
-        // Opens in the window, stays open above it while closeEye is set, closes below the floor or, unset, above.
-        foreach ((float y, float mid, float end) in new[] { (6f, 0.5f, 1f), (15f, 1f, 1f), (0f, 0.5f, 0f), (6f, 0.5f, 1f), (15f, 0.5f, 0f) })
+        // Opens in the window, closes above it while closeEye is set, stays open there once unset, and closes below the floor.
+        foreach ((float y, float mid, float end) in new[] { (6f, 0.5f, 1f), (15f, 0.5f, 0f), (6f, 0.5f, 1f), (15f, 1f, 1f), (0f, 0.5f, 0f) })
         {
             player.position = Vector3.up * y;
             Assert.Equal(mid, Lid(0.25f, eye), 1);
             Assert.Equal(end, Lid(0.5f, eye));
             if (y == 6) Pupil(0, 0.2f, eye);
-            if (y == 0) eye.closeEye = false;
+            if (y == 15) eye.closeEye = false;
         }
     }
 

@@ -207,5 +207,8 @@ public class MoverTests : EngineTest
         Run(30);
         Assert.True(sprite.enabled);
         Assert.Equal(V(2, 2, 1), obstacle.transform.localScale);
+        Object.Destroy(obstacle.gameObject);
+        Run(1);
+        level.PlayerHasDied(); // a destroyed obstacle no longer listens
     }
 }

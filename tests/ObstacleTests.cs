@@ -252,6 +252,10 @@ public class ObstacleTests : EngineTest
         JumpingLevel.PlayerReachedGoal();
         float y = wall.transform.position.y;
         Seconds(1); Assert.Equal(y, wall.transform.position.y);
+        Object.Destroy(wall.gameObject);
+        Run(1);
+        spawner.ActivateLaunchPlayerEvent(); // a destroyed wall no longer listens
+        JumpingLevel.PlayerReachedGoal();
     }
 
     static void Proximity(float y, int[] counts)

@@ -1,5 +1,6 @@
 using TapBounce;
 using UnityEngine;
+using System.Linq;
 using Xunit;
 using P = UnityEngine.ParticleSystem.Particle;
 
@@ -44,6 +45,7 @@ public class ParticleTests : EngineTest
                 Assert.InRange(x + y, c * r - 1e-3f, c * (r + noisy) + 1e-3f);
             }
         Assert.Equal(20, circle.particleCount);
+        Assert.True(All(noise).Where(p => p.remainingLifetime < 4.5f).Select(p => System.MathF.Round((Mathf.Abs(p.position.x) + Mathf.Abs(p.position.y)) / p.remainingLifetime, 2)).Distinct().Count() > 5); // each particle's own noise
     }
 
     [Fact]

@@ -22,8 +22,8 @@ namespace GameTests
             Run(6 * FramesPerBeat);
             Scene(() =>
             {
-                bar = Obj("Bar").AddComponent<BeatBar>();
-                bar.maxHeight = Obj("BarTop", new Vector3(0, 4, 0)).transform;
+                bar = Obj("Bar", new Vector3(0, -2, 0)).AddComponent<BeatBar>();
+                bar.maxHeight = Obj("BarTop", new Vector3(0, 2, 0)).transform;
                 bar.beatJumpForcePerDistance = 4;
                 bar.gravityPerDistance = -20;
                 reactor = Obj("Reactor").AddComponent<SpriteRenderer>();
@@ -47,12 +47,13 @@ namespace GameTests
             Assert.Equal(1f, polar.Radius);
             Assert.Equal(Time.time, BackGroundMusic.LastBeatT);
             Assert.False(reactor.enabled);
+            Assert.Equal(-2f, bar.transform.position.y); // waits at its start
             Run(10);
-            Assert.True(bar.transform.position.y > 0);
+            Assert.True(bar.transform.position.y > -2);
             Assert.True(lerper.transform.localScale.x > 1);
             Run(FramesPerBeat - 10);
             Assert.True(reactor.enabled);
-            Assert.Equal(0f, bar.transform.position.y);
+            Assert.Equal(-2f, bar.transform.position.y);
             Run(FramesPerBeat / 4 + 1);
             Assert.InRange(polar.Radius, 2.9f, 3f);
             Run(FramesPerBeat / 4);
@@ -60,6 +61,10 @@ namespace GameTests
             Assert.Equal(1f, polar.Radius);
             JumpingLevel.PauseGame();
             Assert.False(bar.enabled);
+            JumpingLevel.PauseGame();
+            Object.Destroy(bar.gameObject);
+            Run(1);
+            JumpingLevel.PauseGame(); // a destroyed bar no longer listens
             JumpingLevel.PauseGame();
             NoErrors();
         }

@@ -24,12 +24,12 @@ public class TextTests : EngineTest
     [Fact]
     public void AppearingStringTypesItsTextWithItsSound()
     {
-        AppearingString s = null;
-        Scene(() => s = Typed("Text"));
+        AppearingString s = null, fast = null;
+        Scene(() => { s = Typed("Text"); fast = Typed("Fast"); (fast.appearingCurve, fast.AppearingSoundEffect) = (Curve(0.05f), ""); });
         var text = s.GetComponent<TextMeshPro>();
         Assert.Equal("", text.text);
         Run(1);
-        s.Appear();
+        s.Appear(); fast.Appear(); // five letters in three frames
         var seen = new List<string> { text.text };
         for (int i = 0; i < 40; i++)
         {
@@ -38,6 +38,7 @@ public class TextTests : EngineTest
             if (i == 10) Assert.True(RuntimeManager.Instances[0].Playing);
         }
         Assert.Equal("_|H_|HE_|HEL_|HELL_|HELLO", string.Join("|", seen)); // never a '\0' from the unused slots
+        Assert.Equal("HELLO", fast.GetComponent<TextMeshPro>().text);
         InstanceRecord sound = Assert.Single(RuntimeManager.Instances);
         Assert.Equal(STOP_MODE.ALLOWFADEOUT, sound.LastStopMode);
         Assert.True(sound.Released);

@@ -9,8 +9,8 @@ namespace UnityEngine
         [NonSerialized] internal GameObject owner;
         [NonSerialized] internal bool awoken, started;
 
-        public GameObject gameObject { get { return owner; } internal set { owner = value; } }
-        public Transform transform { get { return owner.transform; } }
+        public GameObject gameObject { get { Alive(); return owner; } internal set { owner = value; } }
+        public Transform transform { get { Alive(); return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
@@ -19,11 +19,20 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
         public bool CompareTag(string tag) { return owner.tag == tag; }
+
+        /// <summary>As the engine does, a destroyed component throws when a script still reaches through it.</summary>
+        internal void Alive() { if (destroyed) throw new MissingReferenceException("The " + GetType().Name + " of '" + owner.name + "' has been destroyed but is still being accessed."); }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        bool isEnabled = true;
+        public bool enabled { get { Alive(); return isEnabled; } set { Alive(); isEnabled = value; } }
         public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 

@@ -144,9 +144,9 @@ namespace UnityEngine
             if (obj.destroyed) return;
             if (obj is Component c)
             {
-                c.destroyed = true;
                 if (c.awoken) Send(c, "OnDestroy");
-                c.gameObject.RemoveComponent(c);
+                c.destroyed = true;
+                c.owner.RemoveComponent(c);
                 components.Remove(c);
                 coroutines.RemoveAll(r => r.owner == c);
                 return;
