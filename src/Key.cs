@@ -60,6 +60,11 @@ namespace TapBounce
             JumpingLevel.PlayerDeath += ResetAfterPlayerDeath;
         }
 
+        void OnDestroy()
+        {
+            JumpingLevel.PlayerDeath -= ResetAfterPlayerDeath;
+        }
+
 
     }
 }

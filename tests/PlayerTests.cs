@@ -254,6 +254,7 @@ namespace GameTests
             Assert.Equal(Vector3.zero, player.transform.position);
             Seconds(0.8f);
             Assert.True(player.isLaunched);
+            Object.Destroy(key.gameObject); Run(1); // a destroyed key no longer listens
             player.transform.position = new Vector3(1.8f, 2.5f, 0);
             Run(2);
             Assert.Equal(2, deaths);
