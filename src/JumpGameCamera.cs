@@ -87,7 +87,7 @@ namespace TapBounce
         private Vector2 cameraSmoothVelocity;
         private JumpingCameraState _currentCameraState;
         /// <summary>
-        /// The shake the last tick added to the rig; moves that place the rig without one clear it.
+        /// The shake PlaceRig last added to the rig; moves that place the rig without one clear it.
         /// </summary>
         private Vector3 shakeOffSet;
 
@@ -184,8 +184,7 @@ namespace TapBounce
         {
             // Only y is clamped; x is used as given, and CameraOffSet is added after the clamp.
             position.y = Mathf.Clamp(position.y, worldBottomRightLimit.y, worldTopLeftLimit.y);
-            _thisTransform.position = (Vector3)position + CameraOffSet;
-            shakeOffSet = Vector3.zero;
+            PlaceRig(position, Vector3.zero);
             EnterCameraState(new StayOnPlaceState(this));
         }
 
@@ -203,8 +202,7 @@ namespace TapBounce
         public void MoveToPosition(Vector2 position)
         {
             position.y = Mathf.Clamp(position.y, worldBottomRightLimit.y, worldTopLeftLimit.y);
-            _thisTransform.position = (Vector3)position + CameraOffSet;
-            shakeOffSet = Vector3.zero;
+            PlaceRig(position, Vector3.zero);
         }
 
         /// <summary>
@@ -245,12 +243,29 @@ namespace TapBounce
         {
             // X is reset to zero and z comes from CameraOffSet; the current state keeps running
             // and may move the rig again on its next tick.
-            _thisTransform.position = new Vector3(0, y, 0) + CameraOffSet;
-            shakeOffSet = Vector3.zero;
+            PlaceRig(new Vector3(0, y, 0), Vector3.zero);
         }
         #endregion
 
         #region Private Methods
+        /// <summary>
+        /// Puts the rig at position plus CameraOffSet and the shake, and keeps the shake so that
+        /// RigPosition can take both off again.
+        /// </summary>
+        private void PlaceRig(Vector3 position, Vector3 shake)
+        {
+            shakeOffSet = shake;
+            _thisTransform.position = position + CameraOffSet + shake;
+        }
+
+        /// <summary>
+        /// The rig's position without CameraOffSet and the shake that PlaceRig last added.
+        /// </summary>
+        private Vector2 RigPosition()
+        {
+            return _thisTransform.position - CameraOffSet - shakeOffSet;
+        }
+
         /// <summary>
         /// Ticked in LateUpdate so the player has already moved this frame before the camera
         /// follows.
@@ -321,15 +336,14 @@ namespace TapBounce
                 camera.currentLookAheadOffSet.y = Mathf.SmoothDamp(camera.currentLookAheadOffSet.y, camera.targetLookAheadDistance, ref camera.LookAheadVelocity, camera.LookAheadSmoothTime);
 
                 //Smooth out camera movement to make it look smooth
-                Vector2 cameraPositionSmooth = Vector2.SmoothDamp(camera._thisTransform.position - camera.CameraOffSet - camera.shakeOffSet, camera.cameraAreaPosition + camera.currentLookAheadOffSet + camera.CameraStaticLookAhead, ref camera.cameraSmoothVelocity, camera.MainCameraSmoothTime,
+                Vector2 cameraPositionSmooth = Vector2.SmoothDamp(camera.RigPosition(), camera.cameraAreaPosition + camera.currentLookAheadOffSet + camera.CameraStaticLookAhead, ref camera.cameraSmoothVelocity, camera.MainCameraSmoothTime,
                     camera.CameraMainSmoothingMaxSpeed, Time.deltaTime);
                 // The target is the band centre plus the eased look-ahead plus
                 // CameraStaticLookAhead, and converting to Vector2 drops z. Only y is clamped,
                 // after smoothing, so the limits win over the smoothing at the level edges.
                 cameraPositionSmooth.y = Mathf.Clamp(cameraPositionSmooth.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y);
                 // Offset and shake are added after the clamp, so they are not limited by it.
-                camera.shakeOffSet = camera.screenShaker.Update();
-                camera._thisTransform.position = (Vector3)cameraPositionSmooth + camera.CameraOffSet + camera.shakeOffSet;
+                camera.PlaceRig(cameraPositionSmooth, camera.screenShaker.Update());
             }
         }
 
@@ -360,7 +374,7 @@ namespace TapBounce
             public override void EnterState()
             {
                 StartTime = Time.time;
-                startPosition = camera._thisTransform.position - camera.CameraOffSet - camera.shakeOffSet;
+                startPosition = camera.RigPosition();
 
                 float distance = (startPosition - targetPosition).magnitude;
 
@@ -387,8 +401,7 @@ namespace TapBounce
                 float timePercent = (Time.time - StartTime) / movementLenght;
                 Vector2 position = Vector2.Lerp(startPosition, targetPosition, panEasing.Evaluate(timePercent));
                 position.y = Mathf.Clamp(position.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y);
-                camera.shakeOffSet = camera.screenShaker.Update();
-                camera._thisTransform.position = (Vector3)position + camera.CameraOffSet + camera.shakeOffSet;
+                camera.PlaceRig(position, camera.screenShaker.Update());
 
                 // Handover happens after this frame's position is set, so the last frame lands on
                 // the eased end point.
@@ -415,7 +428,7 @@ namespace TapBounce
 
             public override void EnterState()
             {
-                startPosition = camera._thisTransform.position - camera.CameraOffSet - camera.shakeOffSet;
+                startPosition = camera.RigPosition();
             }
 
             public override void Tick()
@@ -424,8 +437,7 @@ namespace TapBounce
                 // Clamping every frame means a limit moved by MoveCameraBottomY or MoveCameraTopY
                 // still pushes the held view.
                 position.y = Mathf.Clamp(position.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y);
-                camera.shakeOffSet = camera.screenShaker.Update();
-                camera._thisTransform.position = (Vector3)position + camera.CameraOffSet + camera.shakeOffSet;
+                camera.PlaceRig(position, camera.screenShaker.Update());
             }
         }
 
