@@ -127,14 +127,13 @@ namespace TapBounce
         /// </summary>
         private void OnDrawGizmosSelected()
         {
-            SpriteRenderer rendo = GetComponent<SpriteRenderer>();
-            Bounds bound = rendo.bounds;
+            SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
+            Bounds bound = spriteRenderer.bounds;
             Vector3 topPosition = new Vector3(maxHeightPosition.x, maxHeight.position.y + bound.extents.y, maxHeightPosition.z);
-            Vector3 leftPosition=   topPosition;
-            Vector3 righttPosition = topPosition;
-            leftPosition.y -= bound.size.y;
+            Vector3 bottomPosition = topPosition;
+            bottomPosition.y -= bound.size.y;
             Gizmos.DrawLine(topPosition + Vector3.right, topPosition + Vector3.left);
-            Gizmos.DrawLine(leftPosition+ Vector3.right, leftPosition + Vector3.left);
+            Gizmos.DrawLine(bottomPosition + Vector3.right, bottomPosition + Vector3.left);
 
             float beatHeightDistance = Mathf.Abs(transform.position.y - maxHeight.position.y);
             beatJumpForce = beatHeightDistance * beatJumpForcePerDistance;

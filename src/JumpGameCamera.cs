@@ -110,14 +110,14 @@ namespace TapBounce
 
             // Visible world height and width are measured from Camera.main's viewport corners, so
             // they match whatever size that camera has at this moment.
-            float a = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0)).y;
-            float b = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).y;
-            _originalViewPortWorldHeight = a - b;
+            float top = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0)).y;
+            float bottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).y;
+            _originalViewPortWorldHeight = top - bottom;
             cameraWorldHeight = _originalViewPortWorldHeight;
 
-            float c = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
-            float d = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
-            _originalViewPortWorldWidth = c - d;
+            float right = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
+            float left = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
+            _originalViewPortWorldWidth = right - left;
 
             worldTopLeftLimit.x = worldTopLeftLimitPoint.position.x;
             // Limits are stored as allowed centre positions: the top limit is pulled down and the

@@ -44,13 +44,13 @@ public class OrbitGameCamera : MonoBehaviour
 
 
         // The view is measured from Camera.main, not from the resized child camera.
-        float a = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0)).y;
-        float b = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).y;
-        _originalViewPortWorldHeight = a - b;
+        float top = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0)).y;
+        float bottom = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).y;
+        _originalViewPortWorldHeight = top - bottom;
 
-        float c = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
-        float d = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
-        _originalViewPortWorldWidth = c - d;
+        float right = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;
+        float left = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
+        _originalViewPortWorldWidth = right - left;
 
         // Unlike the jump camera, x is also inset by half the view width. For example, points at x
         // -10 and 10 with a view 8 wide allow a centre x from -6 to 6.

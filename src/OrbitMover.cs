@@ -40,24 +40,22 @@ namespace TapBounce {
 				return;
 			}
 
-			float oldRadius = 0;
-
 			float amount = 20;
 
-			float rotationLefts = 0;
+			float segmentRotation = 0;
 
 			Gizmos.color = Color.red;
 
 
-			Vector3 oldPosition = new Vector3(Mathf.Sin((Mathf.Deg2Rad * rotationLefts)) * XRadius, Mathf.Cos((Mathf.Deg2Rad * rotationLefts)) * YRadius);
+			Vector3 oldPosition = new Vector3(Mathf.Sin((Mathf.Deg2Rad * segmentRotation)) * XRadius, Mathf.Cos((Mathf.Deg2Rad * segmentRotation)) * YRadius);
 
 			Vector3 nextPosition = Vector3.zero;
 
 			for (int i = 0; i < amount; i ++) {
-				rotationLefts += (360 / amount);
+				segmentRotation += (360 / amount);
 
-				nextPosition.x = Mathf.Sin((Mathf.Deg2Rad * rotationLefts)) * XRadius;
-				nextPosition.y = Mathf.Cos((Mathf.Deg2Rad * rotationLefts)) * YRadius;
+				nextPosition.x = Mathf.Sin((Mathf.Deg2Rad * segmentRotation)) * XRadius;
+				nextPosition.y = Mathf.Cos((Mathf.Deg2Rad * segmentRotation)) * YRadius;
 
 				Gizmos.DrawLine(oldPosition + centerPoint.position, nextPosition + centerPoint.position);
 

@@ -74,9 +74,9 @@ namespace TapBounce {
             float startTime = Time.time;
             while (iterators.Count > 0) {
                 float timeSinceStart = Time.time - startTime;
-                int amount = iterators.Count - 1;
-                if (iterators[amount].Tick(timeSinceStart)) {
-                    iterators.Remove(iterators[amount]);
+                int lastIndex = iterators.Count - 1;
+                if (iterators[lastIndex].Tick(timeSinceStart)) {
+                    iterators.Remove(iterators[lastIndex]);
                 }
                 yield return null;
             }

@@ -85,11 +85,11 @@ namespace TapBounce
                 // Casts down and then up, and moves the first Obstacle hit so its near edge sits
                 // desiredSize from the mirror; with desiredSize 2 and a wall 1 tall, its centre
                 // goes 2.5 away.
-                RaycastHit2D ray = Physics2D.Raycast(transform.position, Vector2.up * i, 100, LayerMask.GetMask("Obstacle"));
-                if (ray)
+                RaycastHit2D hit = Physics2D.Raycast(transform.position, Vector2.up * i, 100, LayerMask.GetMask("Obstacle"));
+                if (hit)
                 {
-                    Bounds bounds = ray.collider.bounds;
-                    Transform t = ray.collider.transform;
+                    Bounds bounds = hit.collider.bounds;
+                    Transform t = hit.collider.transform;
                     t.position = new Vector3(t.position.x, transform.position.y + (desiredSize + bounds.size.y / 2) * i, t.position.z);
                 }
             }
