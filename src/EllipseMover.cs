@@ -22,9 +22,9 @@ public class EllipseMover : MonoBehaviour
         Vector3 pos = Vector3.zero;
         // With semiMajorAxe 2 and semiMinorAxe 1, angle 0 gives radius 2 and the point (2, 0), and
         // angle pi/2 gives radius 1 and the point (0, 1).
-        float currentRadians = semiMajorAxe * semiMinorAxe/ Mathf.Sqrt(Mathf.Pow(semiMinorAxe*Mathf.Cos(angle), 2) + Mathf.Pow(semiMajorAxe*Mathf.Sin(angle), 2));
-        pos.x = currentRadians * Mathf.Cos(angle);
-        pos.y = currentRadians * Mathf.Sin(angle);
+        float currentRadius = semiMajorAxe * semiMinorAxe/ Mathf.Sqrt(Mathf.Pow(semiMinorAxe*Mathf.Cos(angle), 2) + Mathf.Pow(semiMajorAxe*Mathf.Sin(angle), 2));
+        pos.x = currentRadius * Mathf.Cos(angle);
+        pos.y = currentRadius * Mathf.Sin(angle);
         transform.position = pos;
     }
 

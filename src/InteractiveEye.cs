@@ -73,12 +73,12 @@ public class InteractiveEye : MonoBehaviour //eye interactivity script
     protected virtual void Update()
     {
         Vector2 viewVector = target.position - transform.position;
-        float windowNoise = Mathf.Clamp(viewVector.magnitude / viewConeRadius, 0, 1);
+        float distanceFactor = Mathf.Clamp(viewVector.magnitude / viewConeRadius, 0, 1);
 
         angle = Mathf.Atan2(viewVector.y, viewVector.x);
 
         var r = (semiMajorAxe * transform.localScale.x * semiMinorAxe) / Mathf.Sqrt((Mathf.Pow(semiMinorAxe * transform.localScale.y * Mathf.Cos(angle), 2) + Mathf.Pow(semiMajorAxe * Mathf.Sin(angle), 2)));
-        r *= windowNoise;
+        r *= distanceFactor;
         
         targetPosition.x = r * Mathf.Cos(angle);
         targetPosition.y = r * Mathf.Sin(angle);

@@ -27,8 +27,8 @@ namespace TapBounce
             Color targetColor = Color.Lerp(scheme.GetColor(color), secondaryColor, interpolationValue);
             // The theme's alpha is replaced, not blended.
             targetColor.a = alpha;
-            ParticleSystem spriteRenderer = GetComponent<ParticleSystem>();
-            spriteRenderer.startColor = targetColor;
+            ParticleSystem particleSystem = GetComponent<ParticleSystem>();
+            particleSystem.startColor = targetColor;
         }
 
         /// <summary>
@@ -38,16 +38,16 @@ namespace TapBounce
         {
             Color targetColor = Color.Lerp(JumpingLevel._currentLevel.levelColorScheme.GetColor(color), secondaryColor, interpolationValue);
             targetColor.a = alpha;
-            ParticleSystem spriteRenderer = GetComponent<ParticleSystem>();
-            spriteRenderer.startColor = targetColor;
+            ParticleSystem particleSystem = GetComponent<ParticleSystem>();
+            particleSystem.startColor = targetColor;
         }
 
         public void UpdateColor()
         {
             Color targetColor = Color.Lerp(levelColor, secondaryColor, interpolationValue);
             targetColor.a = alpha;
-            ParticleSystem spriteRenderer = GetComponent<ParticleSystem>();
-            spriteRenderer.startColor = targetColor;
+            ParticleSystem particleSystem = GetComponent<ParticleSystem>();
+            particleSystem.startColor = targetColor;
         }
     }
 
