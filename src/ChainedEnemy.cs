@@ -37,7 +37,7 @@ namespace TapBounce
             // chainPoint, before offSet.
             distanceFromCenter = Vector2.ClampMagnitude(distanceFromCenter, radius);
 
-            transform.position = (Vector3)chainPoint.position + (Vector3)distanceFromCenter + offSet;
+            transform.position = chainPoint.position + (Vector3)distanceFromCenter + offSet;
         }
     }
 }

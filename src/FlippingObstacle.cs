@@ -44,7 +44,7 @@ namespace TapBounce
             switch (currentstate)
             {
                 case FlippingObstacleState.CoolDown:
-                    obstacle?.InstantlyCoolDown();
+                    obstacle.InstantlyCoolDown();
                     break;
                 case FlippingObstacleState.ActiveTime:
                     obstacle.InstantlyActivate();

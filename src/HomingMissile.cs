@@ -50,7 +50,7 @@ namespace TapBounce
             _thisTransform = GetComponent<Transform>();
             // Faces the launch direction, so steering starts from it.
             _thisTransform.up = velocity;
-            _thisTransform.position += (Vector3)velocity * startTime;
+            _thisTransform.position += velocity * startTime;
 
             deathTime = Time.time + maxLifeTime;
 
@@ -72,7 +72,7 @@ namespace TapBounce
 
             // RotateTowards takes its step in radians, so turningRate is radians per second. The
             // result is used only as a direction, because setting up normalises it.
-            Vector2 newSpeed = (Vector2)Vector3.RotateTowards(transform.up, targetTransform.position - this.transform.position, turningRate * Time.deltaTime, 360 /*dont limit in a certain value*/);
+            Vector2 newSpeed = Vector3.RotateTowards(transform.up, targetTransform.position - this.transform.position, turningRate * Time.deltaTime, 360 /*dont limit in a certain value*/);
 
             transform.up = newSpeed;
 

@@ -42,7 +42,7 @@ namespace TapBounce
         {
             float lenght = LaserMaxLenght;
 
-            RaycastHit2D queryResults = Physics2D.Raycast(_thisTransform.position + _thisTransform.right * laserWidth, _thisTransform.up, LaserMaxLenght, (int)LaserBlockingMask);
+            RaycastHit2D queryResults = Physics2D.Raycast(_thisTransform.position + _thisTransform.right * laserWidth, _thisTransform.up, LaserMaxLenght, LaserBlockingMask);
 
             if (queryResults)
             {
@@ -51,7 +51,7 @@ namespace TapBounce
 
             // The second ray is limited to the first ray's length, so the beam ends at the nearer
             // of the two hits; lengths are measured from the centre origin.
-            queryResults = Physics2D.Raycast(_thisTransform.position + -_thisTransform.right * laserWidth, _thisTransform.up, lenght, (int)LaserBlockingMask);
+            queryResults = Physics2D.Raycast(_thisTransform.position + -_thisTransform.right * laserWidth, _thisTransform.up, lenght, LaserBlockingMask);
 
             if (queryResults)
             {

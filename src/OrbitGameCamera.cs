@@ -143,7 +143,7 @@ public class OrbitGameCamera : MonoBehaviour
             // limits.
             cameraPositionSmooth = new Vector2(Mathf.Clamp(cameraPositionSmooth.x, camera.worldTopLeftLimit.x, camera.worldBottomRightLimit.x), Mathf.Clamp(cameraPositionSmooth.y, camera.worldBottomRightLimit.y, camera.worldTopLeftLimit.y));
 
-            camera.cameraTransform.transform.position = (Vector3)cameraPositionSmooth + camera.targetPositionOffSet;
+            camera.cameraTransform.position = (Vector3)cameraPositionSmooth + camera.targetPositionOffSet;
         }
     }
     #endregion

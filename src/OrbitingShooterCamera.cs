@@ -29,7 +29,7 @@ namespace TapBounce
             coordinates.SetRadius(radius);
             coordinates.SetRotation(debugPlayer.polarCoordinates.polar, debugPlayer.polarCoordinates.elevation);
             transform.position = orbitPoint.position + coordinates.toCartesian+offSet;
-            transform.up = debugPlayer.transform.position - orbitPoint.transform.position;
+            transform.up = debugPlayer.transform.position - orbitPoint.position;
         }
     }
 }

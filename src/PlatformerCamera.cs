@@ -103,7 +103,7 @@ namespace TapBounce
             // Converting to Vector2 drops z, so the rig's z comes from offSet alone.
             target = new Vector2(Mathf.Clamp(target.x, worldTopLeftLimit.x, worldBottomRightLimit.x),
                 Mathf.Clamp(target.y, worldBottomRightLimit.y, worldTopLeftLimit.y));
-            cameraTransform.transform.position = target + offSet;
+            cameraTransform.position = target + offSet;
         }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace TapBounce
             // camera position.
             target = new Vector2(Mathf.Clamp(target.x, worldTopLeftLimit.x, worldBottomRightLimit.x),
                 Mathf.Clamp(target.y, worldBottomRightLimit.y, worldTopLeftLimit.y));
-            cameraTransform.transform.position = (Vector3)target + offSet;
+            cameraTransform.position = (Vector3)target + offSet;
 
             // The shake is added after clamping, so it can push the view past the limits by up to
             // the current intensity.
@@ -223,8 +223,8 @@ namespace TapBounce
                 {
                     // Progress is 1 - remaining/total. For example, with amount 5, after the first
                     // hop 4 remain and the curves are read at 0.2.
-                    currentShakeIntensity = Mathf.Lerp(0, shakeIntensity, intensityEasing.Evaluate(1f - (float)shakeAmount /(float)totalShakeAmount));
-                    currentShakeSpeed = Mathf.Lerp(1, shakeSpeed, speedEasing.Evaluate(1f - (float)shakeAmount /(float)totalShakeAmount));
+                    currentShakeIntensity = Mathf.Lerp(0, shakeIntensity, intensityEasing.Evaluate(1f - (float)shakeAmount / totalShakeAmount));
+                    currentShakeSpeed = Mathf.Lerp(1, shakeSpeed, speedEasing.Evaluate(1f - (float)shakeAmount / totalShakeAmount));
                     _newPosition = new Vector2(Random.Range(-currentShakeIntensity, currentShakeIntensity), Random.Range(-currentShakeIntensity, currentShakeIntensity));
                 }
             }

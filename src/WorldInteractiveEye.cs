@@ -119,8 +119,7 @@ namespace TapBounce
 
         private void OnDrawGizmosSelected()
         {
-            var color = Gizmos.color = Color.red;
-            Gizmos.color = color;
+            Gizmos.color = Color.red;
             Vector3 line = new Vector3(0, EyeOpeningCeiling) + transform.position;
             Gizmos.DrawLine(line + Vector3.left * 5, line + Vector3.right * 5);
             line = new Vector3(0, EyeOpeningFloor) + transform.position;
